@@ -126,6 +126,8 @@ namespace blitter
 
       Graphics g =picD.CreateGraphics ();
       g .DrawImageUnscaled (dst ,0,0);
+      g .Dispose ();
+      dst .Dispose ();
       this .Text =tickCount .ToString ();
 
     }
