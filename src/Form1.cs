@@ -214,14 +214,14 @@ namespace blitter
     private float incX;
     private float incY;
 
-    private float xx;
-    private float yy;
+    private float curX;
+    private float curY;
 
     private int length;
     public Trajectory (Point a ,Point b)
     {
-      this.xx =  this.pax = a.X;
-      this.yy = this.pay = a.Y;
+      this.curX =  this.pax = a.X;
+      this.curY = this.pay = a.Y;
 
       this.pbx = b.X;
       this.pby = b.Y;
@@ -243,19 +243,19 @@ namespace blitter
     public Point  GetNext ()
     {
       // Returns the current point before advancing, so the first call gives the start point.
-      Point p =new Point((int)xx ,(int)yy);
-      this.xx +=incX;
-      this.yy +=incY;
+      Point p =new Point((int)curX ,(int)curY);
+      this.curX +=incX;
+      this.curY +=incY;
       return p;
     }
 
     public void  GetNext (out int x , out int y)
     {
-      x =(int )xx ;
-      y =(int )yy;
+      x =(int )curX ;
+      y =(int )curY;
 
-      this.xx +=this.incX;
-      this.yy +=this.incY;
+      this.curX +=this.incX;
+      this.curY +=this.incY;
 
     }
     public int Length
