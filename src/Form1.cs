@@ -172,17 +172,17 @@ namespace blitter
       for(uint v=0;v<maxLength;v++)
       {
         // Since v < maxLength, the source row stays below source.Height.
-        float y = (((int)((v / maxLength) * source.Height)));
+        int srcY =(int)((v / maxLength) * source.Height);
 
         trajT =new Trajectory (trajA.GetNext() ,trajB.GetNext());
 
         float trajLength =trajT.Length ;
         for(uint u=0;u<trajLength;u++)
         {
-          int x,z;  
-          trajT.GetNext (out x ,out z);
+          int destX,destY;  
+          trajT.GetNext (out destX ,out destY);
           
-          ((RGB24*)((byte*)d + (z) * dstData.Stride))[x] =((RGB24*)((byte*)s + (int)y * srcData.Stride))[(int)((u/trajLength) * source.Width)];
+          ((RGB24*)((byte*)d + destY * dstData.Stride))[destX] =((RGB24*)((byte*)s + srcY * srcData.Stride))[(int)((u/trajLength) * source.Width)];
         }
 
       }
